@@ -775,6 +775,7 @@ namespace ConsoleStudio
             this.TrayIcon.ContextMenuStrip = this.TrayMenu;
             this.TrayIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("TrayIcon.Icon")));
             this.TrayIcon.Text = "dalbeRex ConsoleStudio Manager";
+            this.TrayIcon.Visible = true;
             // 
             // ConsoleForm
             // 

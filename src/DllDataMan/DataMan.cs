@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllDataMan
+{
+    public class DataMan : BaseFormMan
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using CommonLib.Control;
+
+namespace DllDockingMan
+{
+    public class DockingMan : BaseFormMan
+    {
+        public DockingMan()
+        {
+            this.Name = "DockingMan";
+            this.Text = "Docking Manager";
+        }
+    }
+}

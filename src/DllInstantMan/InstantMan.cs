@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllInstantMan
+{
+    public class InstantMan : BaseFormMan
+    {
+    }
+}

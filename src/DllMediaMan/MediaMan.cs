@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllMediaMan
+{
+    public class MediaMan : BaseFormMan
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllMultiMonitorMan
+{
+    public class MultiMonitorMan : BaseFormMan
+    {
+    }
+}

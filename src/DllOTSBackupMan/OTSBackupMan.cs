@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllOTSBackupMan
+{
+    public class OTSBackupMan : BaseFormMan
+    {
+    }
+}

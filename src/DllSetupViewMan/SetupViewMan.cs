@@ -1,0 +1,13 @@
+using CommonLib.Control;
+
+namespace DllSetupViewMan
+{
+    public class SetupViewMan : BaseFormMan
+    {
+        public SetupViewMan()
+        {
+            this.Name = "SetupViewMan";
+            this.Text = "Setup Viewer";
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllTSMan
+{
+    public class TSMan : BaseFormMan
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using CommonLib.Control;
+
+namespace DllVmgCtrlMan
+{
+    public class VmgCtrlMan : BaseFormMan
+    {
+    }
+}
