@@ -563,7 +563,10 @@ namespace ConsoleStudio
 
             twoBtnForm.MessageText = Language.GetInstance().GetText("IDS_CMS_EXIT_CONSOLE");
             DialogResult rslt = twoBtnForm.ShowDialog();
-            if (!(rslt == DialogResult.OK))  
+            // A modal form is not disposed when it closes; under Mono an undisposed one hangs the
+            // process at exit.
+            twoBtnForm.Dispose();
+            if (rslt == DialogResult.OK)
                 Close();
         }
 
