@@ -209,7 +209,7 @@ namespace ConsoleStudio
                 {
                     m_bInit = false;
 
-                    heartbeatHandle = new EventWaitHandle(false, EventResetMode.ManualReset, "HEARTBEAT_DALBEREX_CONSOLE_STUDIO");
+                    heartbeatHandle = new EventWaitHandle(false, EventResetMode.ManualReset, "HEARTBEAT_DALBEREX_CONSOLE_STUDIO_REQ");
                     heartbeatHandle.Set();
                     heartbeatHandle.Close();
                 }
