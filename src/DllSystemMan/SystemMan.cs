@@ -100,6 +100,8 @@ namespace DllSystemMan
             DialogResult rslt;
 
             m_bLogInShown = true;
+            // The idle clock restarts with the window, so the clicks on it trip no further lock.
+            Fire_UpdateMouseTick?.Invoke();
             using (LogInForm frmLogIn = new LogInForm())
             {
                 rslt = frmLogIn.ShowDialog();

@@ -31,14 +31,20 @@ namespace ConsoleStudio.Tests
             LiveViewMan viewer;
             using (ConsoleHarness console = IdleConsole(1, out viewer))
             {
-                bool bHiddenWhileLocked = false;
+                bool bHiddenWhileLocked = false, bClickPasses = false;
                 int nChecks = 0;
                 ModalAnswer<LogInForm> answer = new ModalAnswer<LogInForm>(DialogResult.OK, form =>
                 {
                     if (nChecks++ > 0) return;
                     bHiddenWhileLocked = !viewer.Visible;
-                    // A second lock while the log-in window is up must not show another one.
-                    form.BeginInvoke(new Action(() => console.Invoke("CheckAutoLockStatus")));
+                    // A click on the log-in window passes; a second lock while it is up must
+                    // not show another one.
+                    form.BeginInvoke(new Action(() =>
+                    {
+                        bClickPasses = !(bool)console.Invoke("CheckAutoLockStatus");
+                        console.SetField("m_nLastMouseTick", Win32API.GetTickCount() - 2 * 60 * 1000);
+                        console.Invoke("CheckAutoLockStatus");
+                    }));
                 });
                 using (answer)
                 {
@@ -47,6 +53,7 @@ namespace ConsoleStudio.Tests
 
                 Assert.Equal(1, answer.nSeen);
                 Assert.True(bHiddenWhileLocked);
+                Assert.True(bClickPasses);
                 Assert.True(viewer.Visible);
                 Assert.Equal(SERVICE_STATUS.ServiceIn, console.SysMan.Status);
             }
