@@ -563,9 +563,6 @@ namespace ConsoleStudio
 
             twoBtnForm.MessageText = Language.GetInstance().GetText("IDS_CMS_EXIT_CONSOLE");
             DialogResult rslt = twoBtnForm.ShowDialog();
-            // A modal form is not disposed when it closes; under Mono an undisposed one hangs the
-            // process at exit.
-            twoBtnForm.Dispose();
             if (rslt == DialogResult.OK)
                 Close();
         }
@@ -694,9 +691,11 @@ namespace ConsoleStudio
         protected override void Dispose(bool disposing)
         {
             // Disposes the tray icon and menu held in components, which also removes the icon from
-            // the tray.
+            // the tray. Mono's NotifyIcon does not join the container it is given, so the tray icon
+            // is disposed by name too; left to its finalizer, it hangs the process at exit.
             if (disposing && (components != null))
             {
+                TrayIcon.Dispose();
                 components.Dispose();
             }
 

@@ -20,10 +20,13 @@ namespace ConsoleStudio.Tests
             {
                 console.Click("MenuItem_View_Live");
                 LiveViewMan viewer = Application.OpenForms.OfType<LiveViewMan>().Single();
+                bool bTrayIconDisposed = false;
+                console.Field<NotifyIcon>("TrayIcon").Disposed += delegate { bTrayIconDisposed = true; };
 
                 console.Click("MenuItem_Exit");
 
                 Assert.True(console.Form.IsDisposed);
+                Assert.True(bTrayIconDisposed);
                 Assert.True(viewer.IsDisposed);
                 foreach (string strName in s_arrManagers)
                 {
