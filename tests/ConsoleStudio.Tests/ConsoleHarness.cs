@@ -22,6 +22,9 @@ namespace ConsoleStudio.Tests
         {
             Form.Show();
             Application.DoEvents();
+            // The heartbeat worker sets m_bInit once its events exist; a console closed before
+            // that leaves its worker waiting for good.
+            for (int nTry = 0; nTry < 200 && !Field<bool>("m_bInit"); nTry++) System.Threading.Thread.Sleep(10);
         }
 
         public T Field<T>(string strName)
