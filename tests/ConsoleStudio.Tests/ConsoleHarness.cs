@@ -16,6 +16,11 @@ namespace ConsoleStudio.Tests
     /// </summary>
     public sealed class ConsoleHarness : IDisposable
     {
+        /// <summary>
+        /// ConsoleForm's fields of the managers it starts besides SystemMan.
+        /// </summary>
+        public static readonly string[] s_arrServiceManagers = { "m_DataMan", "m_MediaMan", "m_TSMan", "m_VmgCtrlMan", "m_CtrlDeviceMan", "m_InstantMan", "m_MultimonitorMan", "m_OtsbMan" };
+
         public readonly ConsoleForm Form = new ConsoleForm();
 
         public ConsoleHarness()

@@ -10,8 +10,6 @@ namespace ConsoleStudio.Tests
 {
     public class ExitTests
     {
-        private static readonly string[] s_arrManagers = { "m_SysMan", "m_DataMan", "m_MediaMan", "m_TSMan", "m_VmgCtrlMan", "m_CtrlDeviceMan", "m_InstantMan", "m_MultimonitorMan", "m_OtsbMan" };
-
         [Fact]
         public void ExitConfirmedClosesConsoleAndStopsEveryManagerAndViewer()
         {
@@ -28,7 +26,7 @@ namespace ConsoleStudio.Tests
                 Assert.True(console.Form.IsDisposed);
                 Assert.True(bTrayIconDisposed);
                 Assert.True(viewer.IsDisposed);
-                foreach (string strName in s_arrManagers)
+                foreach (string strName in ConsoleHarness.s_arrServiceManagers.Concat(new[] { "m_SysMan" }))
                 {
                     Assert.Equal(SERVICE_STATUS.ServiceOut, console.Manager(strName).Status);
                     Assert.True(console.Manager(strName).IsDisposed);

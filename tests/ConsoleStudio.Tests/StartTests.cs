@@ -11,7 +11,7 @@ namespace ConsoleStudio.Tests
             using (ConsoleHarness console = new ConsoleHarness())
             {
                 Assert.Equal(SERVICE_STATUS.ServiceIn, console.SysMan.Status);
-                foreach (string strName in new[] { "m_DataMan", "m_MediaMan", "m_TSMan", "m_VmgCtrlMan", "m_CtrlDeviceMan", "m_InstantMan", "m_MultimonitorMan", "m_OtsbMan" })
+                foreach (string strName in ConsoleHarness.s_arrServiceManagers)
                     Assert.Equal(SERVICE_STATUS.ServiceReady, console.Manager(strName).Status);
                 Assert.True(console.Field<System.Windows.Forms.NotifyIcon>("TrayIcon").Visible);
             }
