@@ -188,6 +188,8 @@ namespace ConsoleStudio
             base.OnCreateControl();
             
             Initialize();
+            // Initialize closes the form and creates no manager when the OS check fails.
+            if (m_SysMan == null) return;
             StartService();
 
             RequestObj reqActive = new RequestObj(REQ_TYPE.REQ_ACTIVATE);
@@ -607,7 +609,8 @@ namespace ConsoleStudio
         {
             uint nCurTick = CommonLib.Win32API.GetTickCount();
 
-            if (m_SysMan.Status == SERVICE_STATUS.ServiceIn)
+            // m_SysMan is null while the failed OS check's message box is up.
+            if (m_SysMan != null && m_SysMan.Status == SERVICE_STATUS.ServiceIn)
             {
                 if (m_SysMan.nAutoLock > 0)
                 {

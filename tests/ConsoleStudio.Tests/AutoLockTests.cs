@@ -94,6 +94,15 @@ namespace ConsoleStudio.Tests
         }
 
         [Fact]
+        public void KeyBeforeManagersExistPasses()
+        {
+            using (ConsoleHarness console = new ConsoleHarness(false))
+            {
+                Assert.False(console.Form.CheckAutoLockStatus());
+            }
+        }
+
+        [Fact]
         public void TimerPathDoesNotLogOut()
         {
             LiveViewMan viewer;

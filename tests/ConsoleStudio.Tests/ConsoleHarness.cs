@@ -23,9 +23,10 @@ namespace ConsoleStudio.Tests
 
         public readonly ConsoleForm Form = new ConsoleForm();
 
-        public ConsoleHarness()
+        public ConsoleHarness(bool bShow = true)
         {
-            Form.Show();
+            // Unshown, the console has no manager, as while the failed OS check's message box is up.
+            if (bShow) Form.Show();
             Application.DoEvents();
             // The heartbeat worker sets m_bInit once its events exist; a console closed before
             // that leaves its worker waiting for good.
