@@ -353,7 +353,9 @@ namespace ConsoleStudio
 
                 if (MgmtSrcherForOSName != null)
                 {
-                    foreach (ManagementObject mgmtObjForOSName in MgmtSrcherForOSName.Get())
+                    using (MgmtSrcherForOSName)
+                    using (ManagementObjectCollection colOSName = MgmtSrcherForOSName.Get())
+                    foreach (ManagementObject mgmtObjForOSName in colOSName)
                     {
                         strOsName = mgmtObjForOSName["Name"] as string;
                     }
@@ -695,9 +697,11 @@ namespace ConsoleStudio
         {
             // Disposes the tray icon and menu held in components, which also removes the icon from
             // the tray. Mono's NotifyIcon does not join the container it is given, so the tray icon
-            // is disposed by name too; left to its finalizer, it hangs the process at exit.
+            // is disposed by name too; left to its finalizer, it hangs the process at exit. The
+            // static TimeChanged event would otherwise keep this form alive.
             if (disposing && (components != null))
             {
+                Microsoft.Win32.SystemEvents.TimeChanged -= new EventHandler(SystemEvents_TimeChanged);
                 TrayIcon.Dispose();
                 components.Dispose();
             }
