@@ -52,22 +52,14 @@ namespace DllSystemMan
                     if (m_bLogInShown) break;
                     List<BaseFormMan> lstViewer = m_dicViewer.Values.ToList();
                     lstViewer.ForEach(viewer => viewer.Hide());
-                    if (ShowLogIn())
-                    {
-                        lstViewer.ForEach(viewer => viewer.Show());
-                        Fire_UpdateMouseTick?.Invoke();
-                    }
+                    if (ShowLogIn()) lstViewer.ForEach(viewer => viewer.Show());
                     break;
 
                 case REQ_TYPE.REQ_LOG_OUT:
                     if (m_bLogInShown) break;
                     CloseAllViewers();
                     Status = SERVICE_STATUS.ServiceReady;
-                    if (ShowLogIn())
-                    {
-                        Status = SERVICE_STATUS.ServiceIn;
-                        Fire_UpdateMouseTick?.Invoke();
-                    }
+                    if (ShowLogIn()) Status = SERVICE_STATUS.ServiceIn;
                     break;
             }
         }
@@ -93,7 +85,8 @@ namespace DllSystemMan
         }
 
         /// <summary>
-        /// Shows the log-in window modally; Exit raises Fire_Close and returns false.
+        /// Shows the log-in window modally; Log In restarts the idle clock again, Exit raises
+        /// Fire_Close and returns false.
         /// </summary>
         private bool ShowLogIn()
         {
@@ -109,7 +102,8 @@ namespace DllSystemMan
             m_bLogInShown = false;
 
             Trace.WriteLine("[LOG] SystemMan.ShowLogIn() : " + rslt);
-            if (rslt != DialogResult.OK) Fire_Close?.Invoke();
+            if (rslt == DialogResult.OK) Fire_UpdateMouseTick?.Invoke();
+            else Fire_Close?.Invoke();
             return rslt == DialogResult.OK;
         }
 
