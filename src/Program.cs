@@ -99,9 +99,9 @@ namespace ConsoleStudio
 
             private ConsoleForm m_Console = null;
 
-            public WinMsgHandler(ConsoleForm consloe)
+            public WinMsgHandler(ConsoleForm console)
             {
-                m_Console = consloe;
+                m_Console = console;
             }
 
             #region IMessageFilter Members
