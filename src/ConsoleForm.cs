@@ -554,9 +554,9 @@ namespace ConsoleStudio
         {
             // The checks reflect whether SystemMan currently holds an input sink for each viewer,
             // not the last click.
-            MenuItem_View_Live.Checked = m_SysMan.GetInputSink(MAN_TYPE.LiveViewer) != null ? true : false;
-            MenuItem_View_Search.Checked = m_SysMan.GetInputSink(MAN_TYPE.SearchViewer) != null ? true : false;
-            MenuItem_View_Setup.Checked = m_SysMan.GetInputSink(MAN_TYPE.SetupViewer) != null ? true : false;
+            MenuItem_View_Live.Checked = m_SysMan.GetInputSink(MAN_TYPE.LiveViewer) != null;
+            MenuItem_View_Search.Checked = m_SysMan.GetInputSink(MAN_TYPE.SearchViewer) != null;
+            MenuItem_View_Setup.Checked = m_SysMan.GetInputSink(MAN_TYPE.SetupViewer) != null;
         }
 
         //버튼이 두개 있는 Exit 메시지 창을 띄워서 버튼별로 동작 분리
