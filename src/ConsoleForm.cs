@@ -596,15 +596,15 @@ namespace ConsoleStudio
         private void ShowViewer(MAN_TYPE nManType, bool bShow)
         {
             // Sends one REQ_SHOW_VIEWER request carrying a single ShowViewer entry.
-            RequestObj reqLayout = new RequestObj(REQ_TYPE.REQ_SHOW_VIEWER);
+            RequestObj reqShowViewer = new RequestObj(REQ_TYPE.REQ_SHOW_VIEWER);
             ShowViewer showViewer = new ShowViewer();
 
             showViewer.m_nManType = nManType;
             showViewer.m_bShow = bShow;
 
-            reqLayout.m_lstData.Add(showViewer);
+            reqShowViewer.m_lstData.Add(showViewer);
 
-            m_SysMan.Request(ref reqLayout);
+            m_SysMan.Request(ref reqShowViewer);
         }
 
         public bool CheckAutoLockStatus()
@@ -629,8 +629,8 @@ namespace ConsoleStudio
                         }
                         else
                         {
-                            RequestObj reqLock = new RequestObj(REQ_TYPE.REQ_LOG_OUT); 
-                            m_SysMan.Request(ref reqLock);
+                            RequestObj reqLogOut = new RequestObj(REQ_TYPE.REQ_LOG_OUT); 
+                            m_SysMan.Request(ref reqLogOut);
                         }
                             
                         m_nLastMouseTick = Win32API.GetTickCount();
