@@ -619,7 +619,7 @@ namespace ConsoleStudio
                     // Unsigned subtraction keeps the elapsed time right when GetTickCount wraps
                     // after about 49.7 days. nAutoLock is in minutes, so a value of 10 gives a
                     // limit of 10 * 60 * 1000 = 600000 ms.
-                    if ((nCurTick - m_nLastMouseTick) > (m_SysMan.nAutoLock * 60 * 1000))
+                    if ((nCurTick - m_nLastMouseTick) > (m_SysMan.nAutoLock * 60 * DEF_VALUE.Period_1sec_MSec))
                     {
                         // Type 1 locks the console; every other value logs the operator out.
                         if (m_SysMan.nAutoLockType == 1)
@@ -668,7 +668,7 @@ namespace ConsoleStudio
                 }
 
                 uint nCurTick = CommonLib.Win32API.GetTickCount();
-                if ((nCurTick - m_nLastMouseTick) > (m_SysMan.nAutoLock * 60 * 1000))
+                if ((nCurTick - m_nLastMouseTick) > (m_SysMan.nAutoLock * 60 * DEF_VALUE.Period_1sec_MSec))
                 {
                     RequestObj reqLock = new RequestObj(REQ_TYPE.REQ_LOCK);
                     m_SysMan.Request(ref reqLock);
