@@ -346,15 +346,15 @@ namespace ConsoleStudio
                             break;
                     }
                 }
-                string WMIPath = "Select Name from Win32_OperatingSystem";
+                string WMIQuery = "Select Name from Win32_OperatingSystem";
                 string strOsName = "";
 
-                ManagementObjectSearcher MgmtSrcherForOSName = new ManagementObjectSearcher(WMIPath);
+                ManagementObjectSearcher MgmtSearcherForOSName = new ManagementObjectSearcher(WMIQuery);
 
-                if (MgmtSrcherForOSName != null)
+                if (MgmtSearcherForOSName != null)
                 {
-                    using (MgmtSrcherForOSName)
-                    using (ManagementObjectCollection colOSName = MgmtSrcherForOSName.Get())
+                    using (MgmtSearcherForOSName)
+                    using (ManagementObjectCollection colOSName = MgmtSearcherForOSName.Get())
                     foreach (ManagementObject mgmtObjForOSName in colOSName)
                     {
                         strOsName = mgmtObjForOSName["Name"] as string;
