@@ -139,7 +139,7 @@ namespace ConsoleStudio
                 }
                 else
                 {
-                    Trace.WriteLine("[LOG] Unknonw Error(HEARTBEAT_DALBEREX_CONSOLE_STUDIO)!!!!!");
+                    Trace.WriteLine("[LOG] Unknown Error(HEARTBEAT_DALBEREX_CONSOLE_STUDIO)!!!!!");
                     break;
                 }
             }
