@@ -566,8 +566,7 @@ namespace ConsoleStudio
             TwoBtnForm twoBtnForm = new TwoBtnForm("Exit Program", MSG_IMAGE_TYPE.TYPE_QUESTION, MSG_FORM_TYPE.TYPE_EXIT, currentScreen);
 
             twoBtnForm.MessageText = Language.GetInstance().GetText("IDS_CMS_EXIT_CONSOLE");
-            DialogResult rslt = twoBtnForm.ShowDialog();
-            if (rslt == DialogResult.OK)
+            if (twoBtnForm.ShowDialog() == DialogResult.OK)
                 Close();
         }
 
