@@ -196,12 +196,12 @@ namespace ConsoleStudio
             m_SysMan.Request(ref reqActive);
         }
 
-        private void ManagerForm_Shown(object sender, EventArgs e)
+        private void ConsoleForm_Shown(object sender, EventArgs e)
         {
 
         }
 
-        private void ManagerForm_FormClosing(object sender, FormClosingEventArgs e)
+        private void ConsoleForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             EventWaitHandle heartbeatHandle = null;
             EventWaitHandle hExit = null;
@@ -230,7 +230,7 @@ namespace ConsoleStudio
             }
             catch(Exception ex)
             {
-                Trace.WriteLine("[LOG] ManagerForm_FormClosing() : " + ex.Message);
+                Trace.WriteLine("[LOG] ConsoleForm_FormClosing() : " + ex.Message);
             }
             finally
             {
@@ -802,8 +802,8 @@ namespace ConsoleStudio
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "dalbeRex ConsoleStudio";
             this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ManagerForm_FormClosing);
-            this.Shown += new System.EventHandler(this.ManagerForm_Shown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ConsoleForm_FormClosing);
+            this.Shown += new System.EventHandler(this.ConsoleForm_Shown);
             this.TrayMenu.ResumeLayout(false);
             this.ResumeLayout(false);
 
