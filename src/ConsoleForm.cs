@@ -675,7 +675,7 @@ namespace ConsoleStudio
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("[EXCEPTION] OnAutoLockTimer() : " + ex.Message);
+                Trace.WriteLine("[EXCEPTION] OnTimer_CheckAutoLogOut() : " + ex.Message);
             }
             finally
             {
